@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using com.u3d.bases.display.texture;
 using MiniJSON2;
 
 public class GetGameConfig : MonoBehaviour {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonUI.Data;
-using com.support.language;
 using SLua;
 
 public class Language : MonoBehaviour

@@ -58,14 +58,10 @@ public class LiveManager  {
         ajs.CallStatic("_unity_api_play_stopPlay", infoJson);
     }
 
-    /// <summary>
-    /// Calls the native method "_unity_api_push_isPlaying", not "_unity_api_play_isPlaying", so the
-    /// Java side must provide that exact name.
-    /// </summary>
     public static int play_isPlaying(string infoJson)
     {
         int result = 0;
-        result = ajs.CallStatic<int>("_unity_api_push_isPlaying", infoJson);
+        result = ajs.CallStatic<int>("_unity_api_play_isPlaying", infoJson);
         return result;
     }
 }

@@ -2,13 +2,14 @@ using UnityEngine;
 using SLua;
 
 /// <summary>
-/// Underlying values follow member order: NORMAL 0, NEW 1, HOT 2.
+/// Underlying values follow member order: NORMAL 0, NEW 1, HOT 2, NONE 3.
 /// </summary>
 public enum ServerState
 {
     NORMAL,
     NEW,
     HOT,
+    NONE,
 };
 
 public enum SdkPlatform

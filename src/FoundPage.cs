@@ -1,0 +1,8 @@
+/// <summary>
+/// The two pages of FoundPlane.
+/// </summary>
+public enum FoundPage
+{
+    SELECT,
+    CREATE,
+}
