@@ -49,7 +49,11 @@ static class Program
 			{
 				string[] words = command.Trim().Split(new[] { ' ' }, 2);
 				if (words[0] == "quit") break;
-				if (words[0] == "wait") waitUntil = Time.time + float.Parse(words[1], CultureInfo.InvariantCulture);
+				float seconds;
+				if (words[0] == "wait" && words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				{
+					waitUntil = Time.time + seconds;
+				}
 				else if (words[0] != string.Empty)
 				{
 					string output = Scenes.Command(command);

@@ -355,9 +355,15 @@ public class StartUp : MonoBehaviour
 			ToolText.WriteFile(Application.persistentDataPath + "/" + info.assetName, mirrorWww.bytes);
 			mirrorWww.Dispose();
 			doneLen += info.len;
-			LoadingPlane.SetLoadingOtherText(" " + doneLen + "/" + totalLen);
+			ShowDownloaded(doneLen);
 		}
 		SetServerState(StartupStatus.ADD_LUA);
+	}
+
+	// The bytes got so far of all to download, after the stage's text.
+	void ShowDownloaded(float len)
+	{
+		LoadingPlane.SetLoadingOtherText("(" + (int)len + "/" + totalLen + ") ");
 	}
 
 	/// <summary>
@@ -375,7 +381,7 @@ public class StartUp : MonoBehaviour
 			{
 				if (info != null)
 				{
-					LoadingPlane.SetLoadingOtherText(" " + (int)(doneLen + info.GetCurrentLen(www.progress)) + "/" + totalLen);
+					ShowDownloaded(doneLen + info.GetCurrentLen(www.progress));
 				}
 				yield return null;
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +15,8 @@ public class LuaHostTests : IDisposable
 got = {}
 function record (name)
 	_G[name] = function (...)
-		local t = {}
-		for i = 1, select ('#', ...) do
-			local v = select (i, ...)
+		local t = { ... }
+		for i, v in ipairs (t) do
 			t[i] = type (v) == 'userdata' and ObjectUtil.GetTypeStr (v) or tostring (v)
 		end
 		got[name] = table.concat (t, ',')
@@ -46,15 +44,8 @@ end
 		new GameObject("LuaManager").AddComponent<LuaManager>();
 	}
 
-	// The repo's Assets folder, beside this file's folder.
-	static string RepoAssets([CallerFilePath] string file = null)
-	{
-		return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(file)), "Assets");
-	}
-
 	static object Lua(string code)
 	{
-		EngineHost.LogHandler = m => System.Console.Error.WriteLine("LOG " + m);
 		return LuaManager.luaState.doString(code);
 	}
 
@@ -69,7 +60,7 @@ end
 	public void LsBundleRunsThenGlobalMainWakesLua()
 	{
 		EngineHost.Reset();
-		Application.streamingAssetsPath = RepoAssets();
+		Application.streamingAssetsPath = Scenes.AssetsPath;
 		List<string> log = CaptureLog();
 		new GameObject("LuaManager").AddComponent<LuaManager>();
 		Assert.True(EngineHost.RunUntil(() => GlobalMain.main != null, 5));
@@ -122,11 +113,11 @@ return table.concat ({ got.SetClipBoard, got.ReceiveChat, got.MainSocketError, g
 	public void LoadedBundleAndMemoryCollectionReachLua()
 	{
 		EngineHost.Reset();
-		Application.streamingAssetsPath = RepoAssets();
+		Application.streamingAssetsPath = Scenes.AssetsPath;
 		StartLua("a.lua", Recorder + @"
 record ('CollectMemony')
 function DownLoadAssetBundleFinash (bundle, path) got.bundle = path .. ':' .. bundle.mainAsset.name end
-Slua.GetClass ('GlobalMain').CreateAssetBundle ('LS')");
+function Awake () Slua.GetClass ('GlobalMain').CreateAssetBundle ('LS') end");
 
 		Assert.True(EngineHost.RunUntil(() => Lua("return got.bundle") != null, 5));
 		Assert.Equal("LS:main", Lua("return got.bundle"));

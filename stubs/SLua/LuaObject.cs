@@ -12,9 +12,9 @@ namespace SLua
 		// and a parent's members show through; ctor makes it callable. A class proxy (no props) sets through to its parent.
 		const string helpers = @"
 local getstatic = ...
-local function meta (t, props, parent, ctor, type)
+local function meta (t, props, parent, ctor, cls)
 	return setmetatable (t, {
-		__type = type,
+		__type = cls,
 		__index = function (_, k)
 			local p = props and props[k]
 			if p then return p[1] (t) end

@@ -28,6 +28,19 @@ namespace SLua
 		internal DynValue meta, space;
 		internal bool disposed;
 
+		// MoonSharp takes the engine's namespace for a Unity player and prints that Unity's Resources are not
+		// there; scripts come from LuaManager, so that notice is muted.
+		static LuaState ()
+		{
+			System.IO.TextWriter output = Console.Out;
+			Console.SetOut (System.IO.TextWriter.Null);
+			try {
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor (typeof(Script).TypeHandle);
+			} finally {
+				Console.SetOut (output);
+			}
+		}
+
 		public LuaState ()
 		{
 			script = new Script (CoreModules.Preset_Complete);
@@ -44,15 +57,21 @@ namespace SLua
 			return state;
 		}
 
-		// As SLua does, a Lua error is logged and gives null.
+		// As SLua does, an error is logged and gives null.
 		public object doString (string code)
 		{
 			try {
 				return toObject (script.DoString (code));
-			} catch (InterpreterException e) {
-				Debug.LogError (e.DecoratedMessage);
-				return null;
+			} catch (Exception e) {
+				return report (e);
 			}
+		}
+
+		internal static object report (Exception e)
+		{
+			InterpreterException lua = e as InterpreterException;
+			Debug.LogError (lua != null ? lua.DecoratedMessage : e.ToString ());
+			return null;
 		}
 
 		// Null when the global is not a function.
@@ -123,7 +142,7 @@ namespace SLua
 			this.func = func;
 		}
 
-		// A Lua error is logged and gives null, as in SLua.
+		// An error is logged and gives null, as in SLua.
 		public object call (params object[] args)
 		{
 			if (state.disposed)
@@ -131,9 +150,8 @@ namespace SLua
 			DynValue[] luaArgs = Array.ConvertAll (args ?? new object[0], state.toLua);
 			try {
 				return state.toObject (state.script.Call (func, luaArgs));
-			} catch (InterpreterException e) {
-				Debug.LogError (e.DecoratedMessage);
-				return null;
+			} catch (Exception e) {
+				return LuaState.report (e);
 			}
 		}
 	}

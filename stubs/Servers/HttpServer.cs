@@ -77,9 +77,9 @@ namespace Servers
 					stream.Write(header, 0, header.Length);
 					stream.Write(body, 0, body.Length);
 				}
-				catch (IOException)
+				catch (Exception)
 				{
-					// The client went away.
+					// The client went away; the server goes on.
 				}
 			}
 		}

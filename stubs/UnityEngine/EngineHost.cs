@@ -26,6 +26,7 @@ namespace UnityEngine
 		internal static string pendingLevel;
 		internal static double time;
 		internal static int frame;
+		static int pass;
 		const double Slack = 1e-5;
 
 		public static Action<string> SceneBuilder;
@@ -104,9 +105,10 @@ namespace UnityEngine
 			{
 				if (time >= end - Slack) return false;
 				Step(deltaTime);
-				// Waits on the wall clock while a download is under way, else briefly for sockets.
-				if (WWW.pending > 0) SpinWait.SpinUntil(() => WWW.pending == 0, (int)(deltaTime * 1000));
-				else Thread.Sleep(5);
+				// Real time for I/O: a frame's length while a download is under way, else a quarter of it.
+				int ms = (int)(deltaTime * 1000);
+				if (WWW.pending > 0) SpinWait.SpinUntil(() => WWW.pending == 0, ms);
+				else Thread.Sleep(ms / 4);
 			}
 			return true;
 		}
@@ -177,6 +179,7 @@ namespace UnityEngine
 		internal static void Advance(Coroutine c)
 		{
 			c.frame = frame;
+			c.pass = pass;
 			bool more;
 			try { more = c.routine.MoveNext(); }
 			catch (Exception e) { Debug.LogException(e); more = false; }
@@ -200,9 +203,10 @@ namespace UnityEngine
 
 		static void RunCoroutines(bool endOfFrame)
 		{
+			pass++;
 			foreach (Coroutine c in coroutines.ToArray())
 			{
-				if (c.done) continue;
+				if (c.done || c.pass == pass) continue;
 				if (!Alive(c)) { coroutines.Remove(c); continue; }
 				object w = c.wait;
 				bool ready;

@@ -57,6 +57,7 @@ namespace UnityEngine
 		internal Coroutine waiter;
 		internal bool done;
 		internal int frame;
+		internal int pass;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

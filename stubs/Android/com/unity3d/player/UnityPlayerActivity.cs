@@ -39,6 +39,9 @@ namespace com.unity3d.player
 				break;
 			case 3: // LOGOUT: taken, nothing to answer
 				break;
+			default:
+				SdkAnswer(id, info);
+				break;
 			}
 		}
 
