@@ -168,7 +168,8 @@ local size, folder = QRCodeTool.qrcodeSize, QRCodeTool.qrcodeFloder
 QRCodeTool.qrcodeSize = 512
 QRCodeTool.qrcodeFloder = '/codes/'
 local r = table.concat ({ size, QRCodeTool.qrcodeSize, folder, QRCodeTool.qrcodeFloder }, ' ')
-QRCodeTool.qrcodeSize, QRCodeTool.qrcodeFloder = size, folder
+QRCodeTool.qrcodeSize = size
+QRCodeTool.qrcodeFloder = folder
 return r"));
 		// Push starts only once inited; play status is the play side's own.
 		Assert.Equal("1 0 1 0 1 0", Lua(@"

@@ -47,22 +47,19 @@ namespace Servers
 					new Thread(() => Serve(client)) { IsBackground = true }.Start();
 				}
 			}
-			catch (SocketException)
+			catch (Exception)
 			{
 				// Stopped.
-			}
-			catch (ObjectDisposedException)
-			{
 			}
 		}
 
 		void Serve(TcpClient client)
 		{
-			using (client)
-			using (NetworkStream stream = client.GetStream())
+			try
 			{
-				try
+				using (client)
 				{
+					NetworkStream stream = client.GetStream();
 					StreamReader reader = new StreamReader(stream, Encoding.ASCII);
 					string[] request = (reader.ReadLine() ?? string.Empty).Split(' ');
 					// The headers are read and left unused.
@@ -77,10 +74,10 @@ namespace Servers
 					stream.Write(header, 0, header.Length);
 					stream.Write(body, 0, body.Length);
 				}
-				catch (Exception)
-				{
-					// The client went away; the server goes on.
-				}
+			}
+			catch (Exception)
+			{
+				// The client went away; the server goes on.
 			}
 		}
 

@@ -38,22 +38,20 @@ namespace UnityEngine
 		}
 	}
 
-	// Plays until stopped, or until its clip's length has passed.
+	// Plays until its clip's length has passed (without a clip, on and on).
 	public class AudioSource : Behaviour
 	{
 		bool playing;
 		float endTime;
 		public AudioClip clip;
 		public float volume = 1;
-		public bool loop;
-		public bool isPlaying { get { return playing && (clip == null || loop || Time.time < endTime); } }
+		public bool isPlaying { get { return playing && (clip == null || Time.time < endTime); } }
 
 		public void Play()
 		{
 			playing = true;
 			endTime = Time.time + (clip == null ? 0 : clip.length);
 		}
-		public void Stop() { playing = false; }
 	}
 
 	public class Animator : Behaviour

@@ -6,7 +6,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -53,21 +53,9 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		// A GameObject is cloned with its children and components, named name(Clone); other objects are copied.
+		// A GameObject is cloned with its children and components, and named name(Clone).
 		public static Object Instantiate(Object original)
 		{
-			if (original is Component)
-			{
-				Component c = (Component)original;
-				GameObject clone = (GameObject)Instantiate(c.gameObject);
-				return clone.GetComponents<Component>()[Array.IndexOf(c.gameObject.GetComponents<Component>(), c)];
-			}
-			if (!(original is GameObject))
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			GameObject src = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CloneTree(src, null, map);

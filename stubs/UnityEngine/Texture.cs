@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public class Texture : Object
 	{
@@ -52,25 +52,11 @@ namespace UnityEngine
 			if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color;
 		}
 
-		public Color[] GetPixels() { return GetPixels(0, 0, w, h); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] block = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return block;
-		}
-
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, w, h, colors); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
+		public Color[] GetPixels() { return Array.ConvertAll(pixels, c => (Color)c); }
+		public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
 
 		// The pixels are already where they are read from, so there is nothing to upload.
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		public bool LoadImage(byte[] data)
 		{
@@ -160,7 +146,6 @@ namespace UnityEngine
 			shader.name = Regex.Match(contents, "Shader\\s+\"([^\"]*)\"").Groups[1].Value;
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color color) { values[propertyName] = color; }
 		public Color GetColor(string propertyName) { Vector4 v = GetVector(propertyName); return new Color(v.x, v.y, v.z, v.w); }
 		public void SetVector(string propertyName, Vector4 vector) { values[propertyName] = vector; }

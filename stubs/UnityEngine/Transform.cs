@@ -1,11 +1,10 @@
 // Stands in for the Unity engine: transforms (every object's is a RectTransform); world position = parent's + local, plainly.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentT;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -23,12 +22,6 @@ namespace UnityEngine
 		{
 			get { return parentT == null ? localEulerAngles : parentT.eulerAngles + localEulerAngles; }
 			set { localEulerAngles = parentT == null ? value : value - parentT.eulerAngles; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return Quaternion.Euler(localEulerAngles); }
-			set { localEulerAngles = value.eulerAngles; }
 		}
 
 		// The red axis, turned about z only (the UI is flat).
@@ -51,7 +44,6 @@ namespace UnityEngine
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -96,7 +88,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform Find(string path) { return FindChild(path); }
 	}
 
 	public class RectTransform : Transform

@@ -22,7 +22,7 @@ namespace UnityEngine
 		float prog;
 		AssetBundle bundle;
 
-		public string url { get; private set; }
+		readonly string url;
 
 		public WWW(string url)
 		{
@@ -193,7 +193,6 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 		public override string ToString() { return text; }
 	}
 
