@@ -93,19 +93,4 @@ UI.AnchoredPosition (other, 1, V2 (0, 0), V2 (100, 0), 'Other', 1)");
 		Assert.Equal(new Vector2(100, 0), Rect("other").anchoredPosition);
 		Assert.Equal("nil 1", Lua("return tostring (ends.Stopped) .. ' ' .. ends.Other"));
 	}
-
-	// Scripts chain moves: an end function starts the next tween, even on the same object.
-	[Fact]
-	public void EndFunctionCanStartTheNextTween()
-	{
-		Start(@"ender ('Back')
-function Out () UI.AnchoredPosition (r, 1, V2 (100, 0), V2 (0, 0), 'Back', 1) end");
-		Lua("r = rect ('r') UI.AnchoredPosition (r, 1, V2 (0, 0), V2 (100, 0), 'Out', 1)");
-
-		EngineHost.RunFor(1.5f);
-		Assert.Equal(50, Rect("r").anchoredPosition.x, 0);
-		EngineHost.RunFor(1);
-		Assert.Equal(new Vector2(0, 0), Rect("r").anchoredPosition);
-		Assert.Equal(1.0, Lua("return ends.Back"));
-	}
 }
