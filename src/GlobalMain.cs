@@ -82,13 +82,13 @@ public class GlobalMain : LuaText
 	}
 
 	/// <summary>
-	/// Subtracts the epoch converted to local time from the UTC now, so the result is Unix seconds
+	/// Subtracts the local epoch converted to UTC from the UTC now, so the result is Unix seconds
 	/// shifted by the local offset; for example, at UTC+8 it is 28800 more than true Unix time.
 	/// </summary>
 	public static int GetLocalUtcTime ()
 	{
 		DateTime now_time = DateTime.UtcNow;
-		DateTime tempTime = TimeZone.CurrentTimeZone.ToLocalTime (new DateTime (1970, 1, 1));
+		DateTime tempTime = TimeZone.CurrentTimeZone.ToUniversalTime (new DateTime (1970, 1, 1));
 		return (int)(now_time - tempTime).TotalSeconds;
 	}
 

@@ -211,5 +211,19 @@ local G = Slua.GetClass ('GlobalMain')
 G.SetLang ('Th')
 return table.concat ({ G.GetStringLength ('aก😀'), G.GetThCount ('กขก'), tostring (G.HasEmoji ('a😀')),
 	tostring (G.HasEmoji ('aก')), G.RemoveEmoji ('a😀'), G.GetLanguageId (), G.changeLanguageKey ('en'), G.IsDebug () }, ' ')"));
+
+		// Local time is Unix time plus the zone's offset: at UTC+8 (Etc/GMT-8), 28800 more.
+		string tz = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "Etc/GMT-8");
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			Assert.InRange((double)Lua("return Slua.GetClass ('GlobalMain').GetLocalUtcTime () - os.time ()"), 28799, 28801);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", tz);
+			TimeZoneInfo.ClearCachedData();
+		}
 	}
 }
