@@ -41,7 +41,7 @@ function rect (name) return UnityEngine.GameObject (name):AddComponent (UnityEng
 		Start("ender ('Moved', 'Eased', 'Turned', 'Max', 'Min', 'Scaled', 'Pivoted', 'Sized', 'ImageFaded', 'TextFaded')");
 		Lua(@"
 UI.AnchoredPosition (rect ('lin'), 1, V2 (0, 0), V2 (100, 0), 'Moved', 1)
-UI.AnchoredPosition (rect ('eased'), 1, V2 (0, 0), V2 (100, 0), 'Eased', 3)
+UI.AnchoredPosition (rect ('eased'), 1, V2 (0, 0), V2 (100, 0), 'Eased', Slua.GetClass ('LeanTweenType').easeOutQuart)
 local r = rect ('r')
 UI.Rotation (r, 1, V3 (0, 0, 0), V3 (0, 0, 90), 'Turned')
 UI.AnchorMax (r, 1, V2 (0, 0), V2 (1, 1), 'Max')
@@ -54,7 +54,7 @@ UI.TextColorAlpha (UnityEngine.GameObject ('txt'):AddComponent (UnityEngine.UI.T
 
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(50, Rect("lin").anchoredPosition.x, 0);    // linear: half way at half time
-		Assert.Equal(25, Rect("eased").anchoredPosition.x, 0);  // easeInQuad: a quarter
+		Assert.Equal(93.75, Rect("eased").anchoredPosition.x, 0.01);  // easeOutQuart: 1 - 0.5^4 of the way
 		Assert.Null(Lua("return ends.Moved"));
 
 		EngineHost.RunFor(1);

@@ -3,11 +3,14 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>The eases kept here; the numbers are LeanTween's own, as scripts pass them.</summary>
+/// <summary>LeanTween's eases, under its names and numbers, as scripts pass them.</summary>
 public enum LeanTweenType
 {
 	notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-	easeInSine = 14, easeOutSine, easeInOutSine, easeInBack = 26, easeOutBack
+	easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
+	easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
+	easeInCirc, easeOutCirc, easeInOutCirc, easeInBounce, easeOutBounce, easeInOutBounce,
+	easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic
 }
 
 /// <summary>One running tween.</summary>
@@ -101,23 +104,44 @@ public class LeanTween : MonoBehaviour
 		}
 	}
 
+	/// <summary>Each family's ease-out is its ease-in mirrored, and its ease-in-out the two halves joined.</summary>
 	static float Ease(LeanTweenType e, float t)
 	{
-		const float s = 1.70158f;
-		switch (e)
+		if (e < LeanTweenType.easeOutQuad || e > LeanTweenType.easeInOutElastic)
+			return t; // linear, and any other type
+		int n = (int)e - (int)LeanTweenType.easeOutQuad;
+		int kind = n < 2 ? 1 - n : n % 3; // 0 in, 1 out, 2 in-out; quad puts out first
+		if (kind == 0)
+			return In(n / 3, t, false);
+		if (kind == 1)
+			return 1 - In(n / 3, 1 - t, false);
+		return t < 0.5f ? In(n / 3, 2 * t, true) / 2 : 1 - In(n / 3, 2 - 2 * t, true) / 2;
+	}
+
+	/// <summary>The ease-in of a family: quad, cubic, quart, quint, sine, expo, circ, bounce, back, elastic.</summary>
+	static float In(int family, float x, bool inOut)
+	{
+		switch (family)
 		{
-			case LeanTweenType.easeInQuad: return t * t;
-			case LeanTweenType.easeOutQuad: return t * (2 - t);
-			case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
-			case LeanTweenType.easeInCubic: return t * t * t;
-			case LeanTweenType.easeOutCubic: t -= 1; return t * t * t + 1;
-			case LeanTweenType.easeInOutCubic: return t < 0.5f ? 4 * t * t * t : (t - 1) * (2 * t - 2) * (2 * t - 2) + 1;
-			case LeanTweenType.easeInSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-			case LeanTweenType.easeOutSine: return (float)Math.Sin(t * Math.PI / 2);
-			case LeanTweenType.easeInOutSine: return (1 - (float)Math.Cos(t * Math.PI)) / 2;
-			case LeanTweenType.easeInBack: return t * t * ((s + 1) * t - s);
-			case LeanTweenType.easeOutBack: t -= 1; return t * t * ((s + 1) * t + s) + 1;
-			default: return t; // linear, and any ease not kept here
+			case 4: return 1 - (float)Math.Cos(x * Math.PI / 2);
+			case 5: return x == 0 ? 0 : (float)Math.Pow(2, 10 * x - 10);
+			case 6: return 1 - (float)Math.Sqrt(1 - x * x);
+			case 7:
+				// The bounce-out of 1 - x, turned over.
+				const float n = 7.5625f, d = 2.75f;
+				float y = 1 - x;
+				if (y < 1 / d) return 1 - n * y * y;
+				if (y < 2 / d) { y -= 1.5f / d; return 1 - (n * y * y + 0.75f); }
+				if (y < 2.5f / d) { y -= 2.25f / d; return 1 - (n * y * y + 0.9375f); }
+				y -= 2.625f / d;
+				return 1 - (n * y * y + 0.984375f);
+			case 8:
+				float s = inOut ? 1.70158f * 1.525f : 1.70158f;
+				return x * x * ((s + 1) * x - s);
+			case 9:
+				float p = inOut ? 0.45f : 0.3f;
+				return x == 0 ? 0 : -(float)(Math.Pow(2, 10 * x - 10) * Math.Sin((x - 1 - p / 4) * 2 * Math.PI / p));
+			default: return (float)Math.Pow(x, family + 2); // quad to quint
 		}
 	}
 }
