@@ -94,13 +94,15 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void FirstRunAsksTheDeviceLanguage_SecondRunShowsTheScreenAtOnce()
 	{
+		// A Thai device: the Thai text bundle.
+		UnityPlayerActivity.Locale = "th_TH";
 		flow.Boot();
 		Assert.True(flow.Sent(-1, string.Empty));
-		Assert.True(flow.Sent(-2, "En"));
-		Assert.Equal("En", Language.GetCurrentLangFlag());
+		Assert.True(flow.Sent(-2, "Th"));
+		Assert.Equal("Th", Language.GetCurrentLangFlag());
 		string texts = Flow.Texts();
-		Assert.Contains("btn_StartGame/text_Info: Start", texts);
-		Assert.Contains("btn_Login/text_Info: Log in", texts);
+		Assert.Contains("btn_StartGame/text_Info: เริ่ม", texts);
+		Assert.Contains("btn_Login/text_Info: เข้าสู่ระบบ", texts);
 		Assert.Contains("text_Version: v" + Config.VERSION, texts);
 
 		// A second run of the same install: the saved language goes straight to the SDK.
@@ -109,7 +111,7 @@ public class LoginTests : IDisposable
 		UnityPlayerActivity.Calls.Clear();
 		flow.Boot();
 		Assert.False(flow.Sent(-1, string.Empty));
-		Assert.True(flow.Sent(-2, "En"));
+		Assert.True(flow.Sent(-2, "Th"));
 	}
 
 	[Fact]

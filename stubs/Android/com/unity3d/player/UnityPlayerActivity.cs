@@ -10,8 +10,9 @@ namespace com.unity3d.player
 	{
 		const string SDK_OBJECT = "SdkManager";
 
-		// Device settings: its locale, the account it signs in, the permission answer, the Korean build.
-		public static string Locale = "en_US";
+		// Device settings: its locale (LANG's, th_TH.UTF-8 giving th_TH; en_US when unset), the account it
+		// signs in, the permission answer, the Korean build.
+		public static string Locale = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("LANG")) ? "en_US" : Environment.GetEnvironmentVariable("LANG").Split('.')[0];
 		public static string UserId = "10001";
 		public static bool IsGuest = true;
 		public static bool PermissionGranted = false;
