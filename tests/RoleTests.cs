@@ -28,6 +28,11 @@ public class RoleTests : IDisposable
 		return null;
 	}
 
+	static Vector3 Point(int i)
+	{
+		return GameObject.Find("ServerCanvas/tra_Pos" + i).transform.position;
+	}
+
 	static Transform Model(string page)
 	{
 		return GameObject.Find(page + "/anim_Role").transform;
@@ -47,6 +52,11 @@ public class RoleTests : IDisposable
 		Assert.Contains("btn_SelectRole3/text_Info: New role", texts);
 		Assert.Contains("btn_SelectRole4/text_Info: Locked", texts);
 		Assert.Equal(18, GL.vertices.Count);
+		// The chart (the plane stands at z 50): each value's point lies from the centre (3,0) toward its outer
+		// point by the value over the largest: Rook's strength 50 of 90 toward (3,1.5), his intellect 90 on (4.3,0.75).
+		Assert.Equal(new Vector3(3, 1.5f * 50 / 90, 50), Point(1));
+		Assert.Equal(new Vector3(4.3f, 0.75f, 50), Point(2));
+		Vector3[] rook = GL.vertices.ToArray();
 		// Rook's weapon hangs on the bone his model names, not the shared one.
 		Assert.Equal("HandL", Find(Model("tex_Shadow"), "Fashion3_4(Clone)").parent.name);
 
@@ -58,6 +68,9 @@ public class RoleTests : IDisposable
 
 		flow.Tap("btn_SelectRole1");
 		Assert.Contains("tex_SelectInfoBG/text_Info: Job: Knight  Power: 15800", Flow.Texts());
+		EngineHost.Step(0.05f);
+		Assert.Equal(new Vector3(3, 1.5f, 50), Point(1));
+		Assert.NotEqual(rook, GL.vertices.ToArray());
 		Assert.Equal(0, PlayerPrefs.GetInt(FoundPlane.GetServerSelectSlotKey(2)));
 		// Dressed: the head, no wing (its model is not shipped), and the default hair in its colour.
 		Transform model = Model("tex_Shadow");
@@ -88,16 +101,20 @@ public class RoleTests : IDisposable
 			Assert.NotNull(AssetBundleManager.GetAssetBundle(path));
 		}
 
-		flow.Tap("btn_Man");
-		EngineHost.Step(0.05f);
+		// The page opens on the male preview; the sex toggles are one group, whose toggle that is on stays on.
 		Assert.NotNull(Find(Model("tex_Toggle"), "Role0_1"));
 		Assert.Equal(1, StartUp.GetSelectServerInfo().sex);
-		flow.Tap("btn_Man");
 		flow.Tap("btn_Woman");
 		EngineHost.Step(0.05f);
 		Assert.NotNull(Find(Model("tex_Toggle"), "Role0_0"));
 		Assert.Null(Find(Model("tex_Toggle"), "Role0_1"));
 		Assert.Equal(0, StartUp.GetSelectServerInfo().sex);
+		flow.Tap("btn_Woman");
+		flow.Tap("btn_Man");
+		EngineHost.Step(0.05f);
+		Assert.NotNull(Find(Model("tex_Toggle"), "Role0_1"));
+		Assert.Null(Find(Model("tex_Toggle"), "Role0_0"));
+		Assert.Equal(1, StartUp.GetSelectServerInfo().sex);
 
 		flow.Tap("btn_RandomName");
 		string name = GameObject.Find("InputField").GetComponent<InputField>().text;

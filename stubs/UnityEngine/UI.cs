@@ -86,8 +86,10 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 		bool on;
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+		public ToggleGroup group { get; set; }
 
-		// Raises onValueChanged only when the value changes.
+		// Raises onValueChanged only when the value changes. In a group, turning one on turns the others off
+		// first, and the last one on stays on unless the group allows switching off.
 		public bool isOn
 		{
 			get { return on; }
@@ -95,8 +97,32 @@ namespace UnityEngine.UI
 			{
 				if (on == value) return;
 				on = value;
+				if (group != null && !on && !group.allowSwitchOff && !group.AnyTogglesOn())
+				{
+					on = true;
+					return;
+				}
+				if (group != null && on) group.NotifyToggleOn(this);
 				onValueChanged.Invoke(on);
 			}
+		}
+	}
+
+	// Its toggles are the active ones that name it as their group.
+	public class ToggleGroup : MonoBehaviour
+	{
+		public bool allowSwitchOff { get; set; }
+
+		Toggle[] Toggles()
+		{
+			return Array.FindAll(Array.ConvertAll(FindObjectsOfType(typeof(Toggle)), o => (Toggle)o), t => t.group == this);
+		}
+
+		public bool AnyTogglesOn() { return Array.Exists(Toggles(), t => t.isOn); }
+
+		public void NotifyToggleOn(Toggle toggle)
+		{
+			foreach (Toggle t in Toggles()) if (t != toggle) t.isOn = false;
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: WWW downloads, asset bundles (a text format, see below) and the assets in them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -130,7 +131,9 @@ namespace UnityEngine
 	}
 
 	// A bundle file holds its assets as text: a line "== TYPE name" (TYPE is TextAsset, GameObject or Font)
-	// begins each asset, whose text runs up to the next "== " line. A GameObject asset is a blank placeholder.
+	// begins each asset, whose text runs up to the next "== " line. A GameObject asset's text is its view, a
+	// line a child: "path [x,y,z] [Toggle groupPath on|off]" gives the child at that path its local position,
+	// and a Toggle in the ToggleGroup of the child at groupPath, starting on or off. Empty, it is a blank placeholder.
 	public class AssetBundle : Object
 	{
 		readonly List<Object> assets = new List<Object>();
@@ -163,12 +166,35 @@ namespace UnityEngine
 			switch (type)
 			{
 			case "TextAsset": asset = new TextAsset(body); break;
-			case "GameObject": asset = new GameObject(assetName, true); break;
+			case "GameObject": asset = View(new GameObject(assetName, true), body); break;
 			case "Font": asset = new Font(); break;
 			default: Debug.LogError("Unknown asset type " + type + " in " + name); return;
 			}
 			asset.name = assetName;
 			assets.Add(asset);
+		}
+
+		static GameObject View(GameObject go, string body)
+		{
+			foreach (string line in body.Split('\n'))
+			{
+				string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				if (w.Length == 0) continue;
+				Transform child = go.transform.FindChild(w[0]);
+				int i = 1;
+				if (i < w.Length && w[i].Contains(","))
+				{
+					float[] p = Array.ConvertAll(w[i++].Split(','), v => float.Parse(v, CultureInfo.InvariantCulture));
+					child.localPosition = new Vector3(p[0], p[1], p[2]);
+				}
+				if (i + 2 < w.Length && w[i] == "Toggle")
+				{
+					UI.Toggle toggle = child.GetComponent<UI.Toggle>();
+					toggle.group = go.transform.FindChild(w[i + 1]).GetComponent<UI.ToggleGroup>();
+					toggle.isOn = w[i + 2] == "on";
+				}
+			}
+			return go;
 		}
 
 		public Object mainAsset { get { return unloaded || assets.Count == 0 ? null : assets[0]; } }
