@@ -101,20 +101,17 @@ public class RoleTests : IDisposable
 			Assert.NotNull(AssetBundleManager.GetAssetBundle(path));
 		}
 
-		// The page opens on the male preview; the sex toggles are one group, whose toggle that is on stays on.
-		Assert.NotNull(Find(Model("tex_Toggle"), "Role0_1"));
-		Assert.Equal(1, StartUp.GetSelectServerInfo().sex);
-		flow.Tap("btn_Woman");
-		EngineHost.Step(0.05f);
-		Assert.NotNull(Find(Model("tex_Toggle"), "Role0_0"));
-		Assert.Null(Find(Model("tex_Toggle"), "Role0_1"));
-		Assert.Equal(0, StartUp.GetSelectServerInfo().sex);
-		flow.Tap("btn_Woman");
-		flow.Tap("btn_Man");
-		EngineHost.Step(0.05f);
-		Assert.NotNull(Find(Model("tex_Toggle"), "Role0_1"));
-		Assert.Null(Find(Model("tex_Toggle"), "Role0_0"));
-		Assert.Equal(1, StartUp.GetSelectServerInfo().sex);
+		// The page opens on the male preview (sex 1, body Role0_1); the sex toggles are one group, whose
+		// toggle that is on stays on when tapped.
+		foreach (string tap in new[] { null, "btn_Woman", "btn_Woman", "btn_Man", "btn_Man" })
+		{
+			if (tap != null) flow.Tap(tap);
+			EngineHost.Step(0.05f);
+			int sex = tap == "btn_Woman" ? 0 : 1;
+			Assert.NotNull(Find(Model("tex_Toggle"), "Role0_" + sex));
+			Assert.Null(Find(Model("tex_Toggle"), "Role0_" + (1 - sex)));
+			Assert.Equal(sex, StartUp.GetSelectServerInfo().sex);
+		}
 
 		flow.Tap("btn_RandomName");
 		string name = GameObject.Find("InputField").GetComponent<InputField>().text;
