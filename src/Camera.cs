@@ -32,6 +32,7 @@ public class CameraCtrl : MonoBehaviour {
 	private string path = string.Empty;
 	string strTempTime = string.Empty;
 	WebCamTexture webTex;
+	Texture2D previewTex;
 	GameObject objCameraController ;
 	GameObject objAvatar;
 	GameObject ImgAtlas;
@@ -68,7 +69,9 @@ public class CameraCtrl : MonoBehaviour {
 		yield return Application.RequestUserAuthorization(UserAuthorization.WebCam);
 		if (Application.HasUserAuthorization(UserAuthorization.WebCam))
 		{
-			webTex = new WebCamTexture();
+			// A later press reuses the texture, so the camera is held by one texture only.
+			if (webTex == null)
+				webTex = new WebCamTexture();
 			img1.texture=webTex;
 			webTex.Play ();
 
@@ -98,7 +101,7 @@ public class CameraCtrl : MonoBehaviour {
 		{
 			Directory.CreateDirectory(destination);
 		}
-		string filename = strTempTime+".jpg";
+		string filename = strTempTime+".png";
 		//组合路径
 		destination = destination + "/" + filename;
 		
@@ -110,9 +113,13 @@ public class CameraCtrl : MonoBehaviour {
 		Debug.Log(byt.Length + " && " + byt2.Length);
 
 		Texture2D texTmp = new Texture2D(t.width,t.height,t.format,false);
+		Destroy(t);
 		//读取图片字节数
 		texTmp.LoadImage(byt2);
 		texTmp.Apply();
+		// The previous save's preview is let go once the new one is shown.
+		Destroy(previewTex);
+		previewTex = texTmp;
 		img2.texture=texTmp;
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
@@ -122,6 +129,8 @@ public class CameraCtrl : MonoBehaviour {
 		// Android.
 		textB.text= jo.Call<string>("SendPhotoAddMsgFunc",destination);
 		textC.text=string.Empty+jo.Call<int>("GetNum");
+		jo.Dispose();
+		jc.Dispose();
 
 
 

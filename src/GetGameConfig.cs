@@ -32,6 +32,7 @@ public class GetGameConfig : MonoBehaviour {
 				AndroidJavaClass ajc = new AndroidJavaClass("tw.melvofen.andgp.ttdbl.GetGameConfig");
 				if (ajc != null) {
 						conType = ajc.CallStatic<string>("_getGameConfigType");
+						ajc.Dispose();
 				}
 				
 				return conType;
@@ -40,8 +41,8 @@ public class GetGameConfig : MonoBehaviour {
 		//从配置文件中抽出某一配置并证值到Config 类中
 		private void setGameConfig(string confType){
 				string configStr = "";
-				// A missing or unknown config section leaves the defaults in Config, but the
-				// "Start" scene is loaded in every case.
+				// A missing or unknown config section, or a missing or unknown sdk, DEBUG or TEST_FLIGHT
+				// value, leaves the defaults in Config, but the "Start" scene is loaded in every case.
 				if(serverConfig != null && serverConfig.text != null){
 						configStr = serverConfig.text;
 				}
@@ -61,17 +62,22 @@ public class GetGameConfig : MonoBehaviour {
 								//游戏版本号
 								Config.VERSION = confJSON.ToString("VERSION");
 								//SDK平台
-								Config.sdk = 
-									(SdkPlatform)Enum.Parse(typeof(SdkPlatform), confJSON.ToString("sdk"));
+								string sdk = confJSON.ToString("sdk");
+								if(sdk != null && Enum.IsDefined(typeof(SdkPlatform), sdk))
+									Config.sdk =
+										(SdkPlatform)Enum.Parse(typeof(SdkPlatform), sdk);
+								bool flag;
 								//Debug开关
-								Config.DEBUG = bool.Parse(confJSON.ToString("DEBUG"));
+								if(bool.TryParse(confJSON.ToString("DEBUG"), out flag))
+									Config.DEBUG = flag;
 								//支付开关
 								Config.CAN_PAY = bool.Parse(confJSON.ToString("CAN_PAY"));
 
 
 
 								//测试包
-								Config.TEST_FLIGHT = bool.Parse(confJSON.ToString("TEST_FLIGHT"));
+								if(bool.TryParse(confJSON.ToString("TEST_FLIGHT"), out flag))
+									Config.TEST_FLIGHT = flag;
 								//应用程序
 								Config.AVOS_APP_ID = confJSON.ToString("AVOS_APP_ID");
 								Config.AVOS_APP_KEY = confJSON.ToString("AVOS_APP_KEY");
@@ -90,6 +96,7 @@ public class GetGameConfig : MonoBehaviour {
 				AndroidJavaClass ajc = new AndroidJavaClass("tw.melvofen.andgp.ttdbl.GetGameConfig");
 				if (ajc != null) {
 				i = ajc.CallStatic<int>("_getIgnoreUpdateState");
+				ajc.Dispose();
 				}
 				
 				// Only a native value of exactly 1 turns on skipping of the update.

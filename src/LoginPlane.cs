@@ -342,7 +342,8 @@ public class LoginPlane : MonoBehaviour
         //台湾更换新的logo
         GameObject logo_en = planeObj.transform.FindChild("logo").gameObject;
         GameObject logo_cn = planeObj.transform.FindChild("logo2").gameObject;
-        GameObject logo_ko = planeObj.transform.FindChild("logo_ko").gameObject;
+        Transform logo_koTF = planeObj.transform.FindChild("logo_ko");
+        GameObject logo_ko = logo_koTF != null ? logo_koTF.gameObject : null;
         if (Language.GetCurrentLangFlag() == "Cn" || Language.GetCurrentLangFlag() == "Tw")
         {
             logo_en.SetActive(false);
@@ -421,7 +422,8 @@ public class LoginPlane : MonoBehaviour
         serverNameText.text = serverInfo.serverName;
 
         Button serverBtn = serverObj.GetComponent<Button>();
-        // Listeners are added on each init, so a reused row gathers one more per refresh.
+        // Listeners are cleared first, so a reused row keeps only the one for its current server.
+        serverBtn.onClick.RemoveAllListeners();
         serverBtn.onClick.AddListener(
             () =>
             {

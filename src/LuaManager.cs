@@ -37,13 +37,13 @@ public class LuaManager : MonoBehaviour
 			foreach (var file in luaFiles) {
 				FileInfo info = new FileInfo (file);
 				// true emits a BOM when encoding; decoding ignores that flag and passes a leading
-				// BOM through as a character.
+				// BOM through as a character, so it is trimmed off before the code runs.
 				System.Text.Encoding encoding = new System.Text.UTF8Encoding (true);
 				using (FileStream stream = info.OpenRead()) {
 					byte[] datas = new byte[stream.Length];
 					stream.Read (datas, 0, (int)stream.Length);
 					stream.Close ();
-					dict.Add (info.Name, encoding.GetString (datas));
+					dict.Add (info.Name, encoding.GetString (datas).TrimStart ('\uFEFF'));
 				}
 			}
 			foreach (KeyValuePair<string, string> pair in dict) {

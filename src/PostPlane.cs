@@ -65,15 +65,15 @@ public class PostPlane : MonoBehaviour {
       "tex_Mask"
     };
 
-    // The close button, the confirm button and the backdrop mask all run ClickEvent, so any of
-    // them opens noticeUrl when it is set, then hides the popup.
+    // The confirm button and the backdrop mask run ClickEvent, so either opens noticeUrl when it
+    // is set, then hides the popup; the close button only hides it.
     foreach(string path in btnPaths)
     {
       Button btn = planeObj.transform.FindChild(path).GetComponent<Button>();
       // Listeners are cleared first because UpdatePlane runs on every show of the reused popup;
       // otherwise each show would stack one more ClickEvent.
       btn.onClick.RemoveAllListeners();
-      btn.onClick.AddListener(ClickEvent);
+      btn.onClick.AddListener(path == "tex_PlaneConentBg/btn_Close" ? (UnityEngine.Events.UnityAction)CloseEvent : ClickEvent);
     }
 
     planeObj.transform.FindChild("tex_PlaneConentBg/tex_Title/tex_PostBG/Text").GetComponent<Text>().text = TextManager.GetText(48);

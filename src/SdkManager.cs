@@ -86,12 +86,19 @@ public class SdkManager : MonoBehaviour
 
 	/// <summary>
 	/// Native callback with the language key. It feeds the resolved language back to the SDK, whose
-	/// reply comes in through SetSDKLanguageCompleted.
+	/// reply comes in through SetSDKLanguageCompleted; in the editor, with no SDK, it completes at once.
 	/// </summary>
 	public void SetLanguage(string key)
 	{
 		Language.SetLanguage(key);
-		SetSDKLanguage(Language.GetCurrentLangFlag());
+		if (Application.isEditor)
+		{
+			SetSDKLanguageCompleted();
+		}
+		else
+		{
+			SetSDKLanguage(Language.GetCurrentLangFlag());
+		}
 	}
 
 	public void SetSDKLanguageCompleted()

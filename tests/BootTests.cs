@@ -57,6 +57,17 @@ public class BootTests : IDisposable
 		Boot("nope", 2);
 		Assert.Empty(Config.GATE_SERVER_PORT);
 		Assert.False(Config.EDITOR_IGNORE_HOT_UPDATE);
+
+		// So do a missing sdk and TEST_FLIGHT and an unknown DEBUG value in the section.
+		EngineHost.Reset();
+		Scenes.Setup(dir);
+		string text = File.ReadAllText(Path.Combine(Scenes.AssetsPath, "serverConfig.json"));
+		text = text.Replace("\"sdk\": \"MELVOFEN\",", "").Replace("\"TEST_FLIGHT\": \"false\",", "").Replace("\"DEBUG\": \"true\"", "\"DEBUG\": \"yes\"");
+		DeviceConfig.ConfigType = string.Empty;
+		new GameObject("GetGameConfig").AddComponent<GetGameConfig>().serverConfig = new TextAsset(text);
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Start" && SdkManager.self != null, 2));
+		Assert.Equal(8780, Config.GATE_SERVER_PORT[0]);
+		Assert.True(Config.DEBUG);
 	}
 
 	[Fact]

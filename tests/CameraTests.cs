@@ -27,7 +27,13 @@ public class CameraTests
 		Assert.Null(Scenes.Command("tap CameraCtrl"));
 		EngineHost.RunFor(0.1f);
 		Assert.True(((WebCamTexture)ctrl.img1.texture).isPlaying);
+		// A second press keeps the one camera texture.
+		Texture camera = ctrl.img1.texture;
+		Scenes.Command("tap CameraCtrl");
+		EngineHost.RunFor(0.1f);
+		Assert.Same(camera, ctrl.img1.texture);
 
+		Texture preview = null;
 		for (int save = 1; save <= 2; save++)
 		{
 			Scenes.Command("tap Container/btn_Save");
@@ -44,6 +50,9 @@ public class CameraTests
 			Assert.Equal(save.ToString(), ctrl.textC.text);
 			Assert.Equal(Vector3.zero, ctrl.container.localPosition);
 			EngineHost.RunFor(0.1f);
+			// The previous save's preview is destroyed.
+			Assert.True(preview == null);
+			preview = ctrl.img2.texture;
 		}
 	}
 

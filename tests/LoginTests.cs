@@ -112,6 +112,16 @@ public class LoginTests : IDisposable
 		flow.Boot();
 		Assert.False(flow.Sent(-1, string.Empty));
 		Assert.True(flow.Sent(-2, "Th"));
+
+		// In the editor there is no SDK: with no saved language the screen is built at once, in English.
+		EngineHost.Reset();
+		Scenes.Setup(flow.Dir);
+		Application.isEditor = true;
+		SdkManager.platformScript = null;
+		PlayerPrefs.SetString("langMelvofen", string.Empty);
+		Language.GetCurrentLangFlag();
+		flow.Boot();
+		Assert.Equal("En", Language.GetCurrentLangFlag());
 	}
 
 	[Fact]
@@ -119,6 +129,11 @@ public class LoginTests : IDisposable
 	{
 		flow.Boot();
 		Assert.Contains("tex_PostBG/Text: Notice", Flow.Texts());
+		// Close only hides it.
+		flow.Tap("tex_PlaneConentBg/btn_Close");
+		Assert.DoesNotContain(flow.Log, line => line.StartsWith("OpenURL"));
+		Assert.DoesNotContain("PostPlane", Flow.Texts());
+		PostPlane.ShowPlane("Welcome back!", "http://cdn.notice.example/list/festival.html");
 		flow.Tap("btn_Confirm");
 		Assert.Contains("OpenURL http://cdn.notice.example/list/festival.html", flow.Log);
 		Assert.DoesNotContain("PostPlane", Flow.Texts());
