@@ -73,43 +73,43 @@ public class PlatformAbstract : MonoBehaviour
 	/// </summary>
 	public virtual void GetLanguage()
 	{
-		SdkEnterFun(-1, string.Empty);
+		SdkEnterFun(SdkInterfaceId.GET_LANGUAGE, string.Empty);
 	}
 
 	public virtual void SetSDKLanguage(string lang)
 	{
-		SdkEnterFun(-2, lang);
+		SdkEnterFun(SdkInterfaceId.SET_SDK_LANGUAGE, lang);
 	}
 
 	public virtual void InviteFriend()
 	{
-		SdkEnterFun(-3, string.Empty);
+		SdkEnterFun(SdkInterfaceId.INVITE_FRIEND, string.Empty);
 	}
 
 	public virtual void PresentCard(string nickname)
 	{
-		SdkEnterFun(-4, nickname);
+		SdkEnterFun(SdkInterfaceId.PRESENT_CARD, nickname);
 	}
 
 	public virtual void TrackAccount(int lv)
 	{
-		SdkEnterFun(-5, lv.ToString());
+		SdkEnterFun(SdkInterfaceId.TRACK_ACCOUNT, lv.ToString());
 	}
 
 	public virtual void EvtCompletedTutorial()
 	{
-		SdkEnterFun(-6, string.Empty);
+		SdkEnterFun(SdkInterfaceId.EVT_COMPLETED_TUTORIAL, string.Empty);
 	}
 
 	public virtual void EvtUnlockedAchievement()
 	{
-		SdkEnterFun(-7, string.Empty);
+		SdkEnterFun(SdkInterfaceId.EVT_UNLOCKED_ACHIEVEMENT, string.Empty);
 	}
 
 	// 应用内评分
 	public virtual void StoreReview()
 	{
-		SdkEnterFun(-8, string.Empty);
+		SdkEnterFun(SdkInterfaceId.STORE_REVIEW, string.Empty);
 	}
 
 	public virtual bool CheckPermission(string infoStr)
@@ -124,115 +124,115 @@ public class PlatformAbstract : MonoBehaviour
 
 	public virtual void InitSDK(string infoStr)
 	{
-		SdkEnterFun(1, infoStr);
+		SdkEnterFun(SdkInterfaceId.INIT, infoStr);
 	}
 
 	public virtual void Login()
 	{
 		// Tells the native login whether this is a review build: "1" or "0".
-		SdkEnterFun(2, Config.IS_REVIEW ? "1" : "0");
+		SdkEnterFun(SdkInterfaceId.LOGIN, Config.IS_REVIEW ? "1" : "0");
 	}
 
 	public virtual void Logout()
 	{
-		SdkEnterFun(3, string.Empty);
+		SdkEnterFun(SdkInterfaceId.LOGOUT, string.Empty);
 	}
 
 	public virtual void ReportInfo()
 	{
-		SdkEnterFun(4, string.Empty);
+		SdkEnterFun(SdkInterfaceId.REPORT_INFO, string.Empty);
 	}
 
 	public virtual void UserCenter()
 	{
-		SdkEnterFun(-9, string.Empty);
+		SdkEnterFun(SdkInterfaceId.USER_CENTER, string.Empty);
 	}
 
 	//SDK PAY
 	public virtual void GetProductInfo()
 	{
-		SdkEnterFun(5, string.Empty);
+		SdkEnterFun(SdkInterfaceId.GET_PRODUCT_INFO, string.Empty);
 	}
 
 	public virtual void BuyProduct(string infoStr)
 	{
-		SdkEnterFun(6, infoStr);
+		SdkEnterFun(SdkInterfaceId.BUY_PRODUCT, infoStr);
 	}
 
 	public virtual void ShowPayWeb(string infoStr)
 	{
-		SdkEnterFun(7, infoStr);
+		SdkEnterFun(SdkInterfaceId.SHOW_PAY_WEB, infoStr);
 	}
 	//end SDK PAY
 
 	public virtual void SetRoleInfo(string infoStr)
 	{
-		SdkEnterFun(8, infoStr);
+		SdkEnterFun(SdkInterfaceId.SET_ROLE_INFO, infoStr);
 	}
 
 	public virtual void ConnectChat(string infoStr)
 	{
-		SdkEnterFun(9, infoStr);
+		SdkEnterFun(SdkInterfaceId.CONNECT_CHAT, infoStr);
 	}
 
 	public virtual void CloseChat(string infoStr)
 	{
-		SdkEnterFun(10, infoStr);
+		SdkEnterFun(SdkInterfaceId.CLOSE_CHAT, infoStr);
 	}
 
 	public virtual void SetLevelInfo(string infoStr)
 	{
-		SdkEnterFun(11, infoStr);
+		SdkEnterFun(SdkInterfaceId.SET_LEVEL_INFO, infoStr);
 	}
 
 	public virtual void SetLvInfo(string infoStr)
 	{
-		SdkEnterFun(12, infoStr);
+		SdkEnterFun(SdkInterfaceId.SET_LV_INFO, infoStr);
 	}
 
 	public virtual void SetNotificationInfo(string infoStr)
 	{
-		SdkEnterFun(13, infoStr);
+		SdkEnterFun(SdkInterfaceId.SET_NOTIFICATION_INFO, infoStr);
 	}
 
 	public virtual void CancelAllNotification(string infoStr)
 	{
-		SdkEnterFun(21, infoStr);
+		SdkEnterFun(SdkInterfaceId.CANCEL_ALLNOTIFICATION, infoStr);
 	}
 
 	public virtual void GetNotificationAuth(string infoStr)
 	{
-		SdkEnterFun(22, infoStr);
+		SdkEnterFun(SdkInterfaceId.GET_NOTIFICATIONAUTH, infoStr);
 	}
 
 	public virtual void SendChatMsg(string infoStr)
 	{
-		SdkEnterFun(14, infoStr);
+		SdkEnterFun(SdkInterfaceId.SEND_CHAT_MSG, infoStr);
 	}
 
 	public virtual void GenQrCodeAndSave(string infostr)
 	{
-		SdkEnterFun(15, infostr);
+		SdkEnterFun(SdkInterfaceId.GEN_QRCODE_AND_SAVE, infostr);
 	}
 	public virtual void SaveInvitePostToAlbum(string infostr)
 	{
-		SdkEnterFun(16, infostr);
+		SdkEnterFun(SdkInterfaceId.SAVE_INVITE_POST, infostr);
 	}
 
 	public virtual void CopyToCopyBoard(string infostr)
 	{
-		SdkEnterFun(17, infostr);
+		SdkEnterFun(SdkInterfaceId.COPY_STRING_TO_BOARD, infostr);
 	}
 
 	public virtual void ExitGame()
 	{
-		SdkEnterFun(19, string.Empty);
+		SdkEnterFun(SdkInterfaceId.EXIT_GAME, string.Empty);
 	}
 
 
 	public virtual void PaySuccess(string infoStr)
 	{
-		SdkEnterFun(20, infoStr);
+		SdkEnterFun(SdkInterfaceId.PAY_SUCCESS, infoStr);
 	}
 
 	public virtual void ApplicationFocus(bool focusStatus)
@@ -249,47 +249,47 @@ public class PlatformAbstract : MonoBehaviour
 
 	public virtual void UploadAudioClip(string path)
 	{
-		SdkEnterFun(23, path);
+		SdkEnterFun(SdkInterfaceId.UPLOAD_AUDIO_CLIP, path);
 	}
 
 	public virtual void GetClipBoard()
 	{
-		SdkEnterFun(24, string.Empty);
+		SdkEnterFun(SdkInterfaceId.GET_CLIPBOARD, string.Empty);
 	}
 
 	public virtual void SetPhotoInfo(string infoStr)
 	{
-		SdkEnterFun(25, infoStr);
+		SdkEnterFun(SdkInterfaceId.SET_PHOTO_INFO, infoStr);
 	}
 
 	public virtual void UploadPhotoTex(string path)
 	{
-		SdkEnterFun(26, path);
+		SdkEnterFun(SdkInterfaceId.UPLOAD_PHOTO_TEX, path);
 	}
 
 	public virtual void SendAvosEvent(string infoStr)
 	{
-		SdkEnterFun(27, infoStr);
+		SdkEnterFun(SdkInterfaceId.SEND_AVOS_EVENT, infoStr);
 	}
 
 	public virtual void GetAudioText(string infoStr)
 	{
-		SdkEnterFun(28, infoStr);
+		SdkEnterFun(SdkInterfaceId.GET_AUDIO_TEXT, infoStr);
 	}
 
 	public virtual void UploadBattleLog(string infoStr)
 	{
-		SdkEnterFun(29, infoStr);
+		SdkEnterFun(SdkInterfaceId.UPLOAD_BATTLE_LOG, infoStr);
 	}
 
 	public virtual void RecordCamera(string infoStr)
 	{
-		SdkEnterFun(30, infoStr);
+		SdkEnterFun(SdkInterfaceId.RECORD_CAMERA, infoStr);
 	}
 
 	public virtual void UploadMoive(string infoStr)
 	{
-		SdkEnterFun(31, infoStr);
+		SdkEnterFun(SdkInterfaceId.UPLOAD_MOIVE, infoStr);
 	}
 
 	public virtual void ShareInfo(string infoStr)
@@ -305,20 +305,20 @@ public class PlatformAbstract : MonoBehaviour
 
 	public virtual void Share(string infoStr)
 	{
-		SdkEnterFun(32, infoStr);
+		SdkEnterFun(SdkInterfaceId.SHARE, infoStr);
 	}
 
 	/// <summary>
 	/// On iOS every SdkEnterFun call is dropped. Direct CallStatic uses such as CheckPermission are
 	/// not guarded by this check.
 	/// </summary>
-	protected void SdkEnterFun(int interfaceId, string info)
+	protected void SdkEnterFun(SdkInterfaceId interfaceId, string info)
 	{
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			return;
 		}
 
-		unityActivity.CallStatic("SdkEnterFun", interfaceId, info);
+		unityActivity.CallStatic("SdkEnterFun", (int)interfaceId, info);
 	}
 }
