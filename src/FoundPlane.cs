@@ -11,7 +11,6 @@ public class FoundPlane : MonoBehaviour
 {
     private const string LOGIN_PLANE_PATH = "LoginPlane/FoundPlane";
     private const string MODEL_SHARE_PATH = "ModelRole/ModelShare";
-    private const string ROLE_BASE_PATH = "RoleSkeletonData/";
     private const string SELECT_ROLE_SLOT_KEY = "SelectSlotKey";
     public static FoundPlane self;
     private GameObject planeObj;
@@ -231,7 +230,7 @@ public class FoundPlane : MonoBehaviour
                 {
                     // The toggle order is the reverse of the sex code: btn_Man at index 0 gives
                     // sex 1, and btn_Woman at index 1 gives sex 0.
-                    int sex = (int)Mathf.Abs(i - 1);
+                    int sex = Mathf.Abs(i - 1);
                     RoleInfo roleInfo = new RoleInfo();
                     // The create page always previews job "0" with no fashionArr, matching the two
                     // bodies preloaded in ShowCurrentPage.
@@ -442,7 +441,6 @@ public class FoundPlane : MonoBehaviour
         // up.
         foreach (string rolePath in loadRolePath)
         {
-            string key = rolePath.Replace(ROLE_BASE_PATH, string.Empty);
             // Paths loaded earlier are skipped, so running this again after new paths are added
             // downloads only those.
             if (!roleSkeletonDic.ContainsKey(rolePath))

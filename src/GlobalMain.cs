@@ -53,7 +53,7 @@ public class GlobalMain : LuaText
 	{
 		// Entries are separated by ';' and each reads id_displayName_code; display names must not
 		// contain ';' or '_' or the split shifts fields.
-		return "3_English_En;12_Français_Fr;13_Deutsch_De;8_Español_Es;11_Português_Pt;10_Türkçe_Tr;9_Pусский язык_Ru;2_繁體中文_Tw;14_简体中文_Cn;6_Thai_Th;7_Tiếng Việt_Vi;15_Bahasa Indonesia_Id;16_Bahasa Melayu_Ms;4_한국어_Ko";
+		return Language.langConfig;
 	}
 
 	public static string GetCurrentLanguageFlag ()

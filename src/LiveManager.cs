@@ -17,9 +17,7 @@ public class LiveManager  {
 
     public static int isSupportLive()
     {
-        int result = 0;
-        result = ajs.CallStatic<int>("_unity_api_isSupportLive");
-        return result;
+        return ajs.CallStatic<int>("_unity_api_isSupportLive");
     }
     public static void push_init(string infoJson)
     {
@@ -38,9 +36,7 @@ public class LiveManager  {
 
     public static int push_isPushing(string infoJson)
     {
-        int result = 0;
-        result = ajs.CallStatic<int>("_unity_api_push_isPushing", infoJson);
-        return result;
+        return ajs.CallStatic<int>("_unity_api_push_isPushing", infoJson);
     }
 
     public static void play_init(string infoJson)
@@ -60,8 +56,6 @@ public class LiveManager  {
 
     public static int play_isPlaying(string infoJson)
     {
-        int result = 0;
-        result = ajs.CallStatic<int>("_unity_api_play_isPlaying", infoJson);
-        return result;
+        return ajs.CallStatic<int>("_unity_api_play_isPlaying", infoJson);
     }
 }

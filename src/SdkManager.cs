@@ -712,9 +712,7 @@ public class SdkManager : MonoBehaviour
 	{
 		// The argument is ignored; the native side always gets an empty string. The bool becomes
 		// 1/0 for the script side.
-		bool bInd = platformScript.IsXdAccountBind(string.Empty);
-		int ind = bInd ? 1 : 0;
-		return ind;
+		return platformScript.IsXdAccountBind(string.Empty) ? 1 : 0;
 	}
 
 	public static void Share(string infoStr)
