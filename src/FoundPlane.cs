@@ -9,7 +9,7 @@ using System.IO;
 /// </summary>
 public class FoundPlane : MonoBehaviour
 {
-    private const string LOGIN_PLANE_PATH = "LoginPlane/FoundPlane";
+    private const string FOUND_PLANE_PATH = "LoginPlane/FoundPlane";
     private const string MODEL_SHARE_PATH = "ModelRole/ModelShare";
     private const string SELECT_ROLE_SLOT_KEY = "SelectSlotKey";
     public static FoundPlane self;
@@ -381,7 +381,7 @@ public class FoundPlane : MonoBehaviour
     private IEnumerator CreatePlaneIE()
     {
         // The shared model bundle is loaded before any role bundle, which may need it.
-        yield return StartCoroutine(AssetBundleManager.DownloadAssetBundle(LOGIN_PLANE_PATH, AssetBundleManager.AddAssetBundle));
+        yield return StartCoroutine(AssetBundleManager.DownloadAssetBundle(FOUND_PLANE_PATH, AssetBundleManager.AddAssetBundle));
         yield return StartCoroutine(AssetBundleManager.DownloadAssetBundle(MODEL_SHARE_PATH, AssetBundleManager.AddAssetBundle));
         loadRolePath = new List<string>();
         roleSkeletonDic = new Dictionary<string, GameObject>();
@@ -432,7 +432,7 @@ public class FoundPlane : MonoBehaviour
         }
 		//预加载玩家模型数据
         yield return StartCoroutine(LoadCreateRoleIE());
-        InitPlaneData(Instantiate(AssetBundleManager.GetAssetBundle(LOGIN_PLANE_PATH).mainAsset) as GameObject);
+        InitPlaneData(Instantiate(AssetBundleManager.GetAssetBundle(FOUND_PLANE_PATH).mainAsset) as GameObject);
     }
     //异步加载玩家模型资源
     private IEnumerator LoadCreateRoleIE()
@@ -808,7 +808,7 @@ public class FoundPlane : MonoBehaviour
             return;
         }
         //卸载整个资源
-        AssetBundleManager.UnloadAsset(LOGIN_PLANE_PATH, true);
+        AssetBundleManager.UnloadAsset(FOUND_PLANE_PATH, true);
         AssetBundleManager.UnloadAsset(MODEL_SHARE_PATH, true);
         if (self.loadRolePath != null)
         {
