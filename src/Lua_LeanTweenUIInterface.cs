@@ -10,10 +10,6 @@ using UnityEngine;
 /// </summary>
 public class Lua_LeanTweenUIInterface : LuaObject
 {
-    public Lua_LeanTweenUIInterface()
-    {
-    }
-
     /// <summary>
     /// Lua call: Rotation(rectTransform, time, from, to, name). Both endpoints are read as Vector3.
     /// Returns no values to Lua.
@@ -53,7 +49,6 @@ public class Lua_LeanTweenUIInterface : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int AnchoredPosition_s(IntPtr l)
     {
-        int result;
         try
         {
             RectTransform rect;
@@ -69,14 +64,13 @@ public class Lua_LeanTweenUIInterface : LuaObject
             LeanTweenType easeType;
             checkEnum<LeanTweenType>(l, 6, out easeType);
             LeanTweenUIInterface.AnchoredPosition(rect, time, formLocation, targetLocation, name, easeType);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -86,7 +80,6 @@ public class Lua_LeanTweenUIInterface : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int AnchorMax_s(IntPtr l)
     {
-        int result;
         try
         {
             RectTransform rect;
@@ -100,20 +93,18 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             checkType(l, 5, out name);
             LeanTweenUIInterface.AnchorMax(rect, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int AnchorMin_s(IntPtr l)
     {
-        int result;
         try
         {
             RectTransform rect;
@@ -127,14 +118,13 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             checkType(l, 5, out name);
             LeanTweenUIInterface.AnchorMin(rect, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -144,7 +134,6 @@ public class Lua_LeanTweenUIInterface : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int Scale_s(IntPtr l)
     {
-        int result;
         try
         {
             RectTransform rect;
@@ -158,20 +147,18 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             checkType(l, 5, out name);
             LeanTweenUIInterface.Scale(rect, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int Pivot_s(IntPtr l)
     {
-        int result;
         try
         {
             RectTransform rect;
@@ -185,20 +172,18 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             checkType(l, 5, out name);
             LeanTweenUIInterface.Pivot(rect, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int SizeDelta_s(IntPtr l)
     {
-        int result;
         try
         {
             RectTransform rect;
@@ -212,14 +197,13 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             checkType(l, 5, out name);
             LeanTweenUIInterface.SizeDelta(rect, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result; 
     }
 
     /// <summary>
@@ -229,7 +213,6 @@ public class Lua_LeanTweenUIInterface : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int ImageColorAlpha_s(IntPtr l)
     {
-        int result;
         try
         {
             UnityEngine.UI.Image img;
@@ -243,20 +226,18 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             LuaObject.checkType(l, 5, out name);
             LeanTweenUIInterface.ImageColorAlpha(img, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int TextColorAlpha_s(IntPtr l)
     {
-        int result;
         try
         {
             UnityEngine.UI.Text txt;
@@ -270,14 +251,13 @@ public class Lua_LeanTweenUIInterface : LuaObject
             string name;
             LuaObject.checkType(l, 5, out name);
             LeanTweenUIInterface.TextColorAlpha(txt, time, formLocation, targetLocation, name);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -287,20 +267,18 @@ public class Lua_LeanTweenUIInterface : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int LeanTweenCancel_s(IntPtr l)
     {
-        int result;
         try
         {
             GameObject gameObject;
             LuaObject.checkType<GameObject>(l, 1, out gameObject);
             LeanTweenUIInterface.LeanTweenCancel(gameObject);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
     /// <summary>
     /// Fills the Lua table "LeanTweenUIInterface". SLua takes each Lua name from the wrapper method

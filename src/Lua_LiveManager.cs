@@ -9,10 +9,6 @@ using SLua;
 /// </summary>
 public class Lua_LiveManager : LuaObject
 {
-    public Lua_LiveManager()
-    {
-    }
-
     /// <summary>
     /// Unlike the other bindings here, LiveManager can be created from Lua. The new instance is the
     /// single value returned.
@@ -20,20 +16,17 @@ public class Lua_LiveManager : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int constructor(IntPtr l)
     {
-        int result;
         try
         {
             LiveManager o = new LiveManager();
             LuaObject.pushValue(l, o);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-
-        return result;
     }
 
     /// <summary>
@@ -60,58 +53,52 @@ public class Lua_LiveManager : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     public static int push_init_s(IntPtr l)
     {
-        int result;
         try
         {
             string key;
             LuaObject.checkType(l, 1, out key);
             LiveManager.push_init(key);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int push_startPush_s(IntPtr l)
     {
-        int result;
         try
         {
             string info;
             LuaObject.checkType(l, 1, out info);
             LiveManager.push_startPush(info);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int push_stopPush_s(IntPtr l)
     {
-        int result;
         try
         {
             string key;
             LuaObject.checkType(l, 1, out key);
             LiveManager.push_stopPush(key);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -120,78 +107,70 @@ public class Lua_LiveManager : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int push_isPushing_s(IntPtr l)
     {
-        int result;
         try
         {
             string key;
             LuaObject.checkType(l, 1, out key);
             int obj = LiveManager.push_isPushing(key);
             LuaObject.pushValue(l, obj);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int play_init_s(IntPtr l)
     {
-        int result;
         try
         {
             string key;
             LuaObject.checkType(l, 1, out key);
             LiveManager.play_init(key);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;        
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int play_startPlay_s(IntPtr l)
     {
-        int result;
         try
         {
             string info;
             LuaObject.checkType(l, 1, out info);
             LiveManager.play_startPlay(info);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int play_stopPlay_s(IntPtr l)
     {
-        int result;
         try
         {
             string key;
             LuaObject.checkType(l, 1, out key);
             LiveManager.play_stopPlay(key);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -200,21 +179,19 @@ public class Lua_LiveManager : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int play_isPlaying_s(IntPtr l)
     {
-        int result;
         try
         {
             string key;
             LuaObject.checkType(l, 1, out key);
             int obj = LiveManager.play_isPlaying(key);
             LuaObject.pushValue(l, obj);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>

@@ -9,31 +9,25 @@ using UnityEngine;
 /// </summary>
 public class Lua_ObjectUtil : LuaObject
 {
-    public Lua_ObjectUtil()
-    {
-    }
-
     /// <summary>
     /// Returns exactly one boolean to Lua.
     /// </summary>
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int IsNull_s(IntPtr l)
     {
-        int result;
         try
         {
             System.Object obj;
             LuaObject.checkType<System.Object>(l, 1, out obj);
             bool b =  ObjectUtil.IsNull(obj);
             LuaObject.pushValue(l, b);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -42,40 +36,36 @@ public class Lua_ObjectUtil : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int PrintType_s(IntPtr l)
     {
-        int result;
         try
         {
             System.Object obj;
             LuaObject.checkType<System.Object>(l, 1, out obj);
             ObjectUtil.PrintType(obj);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int GetTypeStr_s(IntPtr l)
     {
-        int result;
         try
         {
             System.Object obj;
             LuaObject.checkType<System.Object>(l, 1, out obj);
             String str = ObjectUtil.GetTypeStr(obj);
             LuaObject.pushValue(l, str);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>

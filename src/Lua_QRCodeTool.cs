@@ -9,17 +9,12 @@ using UnityEngine;
 /// </summary>
 public class Lua_QRCodeTool : LuaObject
 {
-    public Lua_QRCodeTool()
-    {
-    }
-
     /// <summary>
     /// Encode(str, outW, outH) returns no values to Lua.
     /// </summary>
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int Encode_s(IntPtr l)
     {
-        int result;
         try
         {
             string str;
@@ -29,14 +24,13 @@ public class Lua_QRCodeTool : LuaObject
             int outH;
             LuaObject.checkType(l, 3, out outH);
             QRCodeTool.Encode(str, outW, outH);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -46,7 +40,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int Decode_s(IntPtr l)
     {
-        int result;
         try
         {
             Color32[] colors;
@@ -57,15 +50,13 @@ public class Lua_QRCodeTool : LuaObject
             LuaObject.checkType(l, 3, out outH);
             string s = QRCodeTool.Decode(colors, outW, outH);
             LuaObject.pushValue(l, s);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-
-        return result;
     }
 
     /// <summary>
@@ -75,7 +66,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int MergeTexture2D_s(IntPtr l)
     {
-        int result;
         try
         {
             Texture2D source;
@@ -88,14 +78,13 @@ public class Lua_QRCodeTool : LuaObject
             LuaObject.checkType(l, 4, out frame);
             Texture2D o = QRCodeTool.MergeTexture2D(source, logo, padding, frame);
             LuaObject.pushValue(l, o);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -104,7 +93,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int ClipTexture2DBoder_s(IntPtr l)
     {
-        int result;
         try
         {
             Texture2D source;
@@ -115,14 +103,13 @@ public class Lua_QRCodeTool : LuaObject
             LuaObject.checkType(l, 3, out outSize);
             Texture2D o = QRCodeTool.ClipTexture2DBoder(source, clipBoder, outSize);
             LuaObject.pushValue(l, o);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -131,7 +118,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int ScaleTexture2D_s(IntPtr l)
     {
-        int result;
         try
         {
             Texture2D source;
@@ -140,33 +126,30 @@ public class Lua_QRCodeTool : LuaObject
             LuaObject.checkType(l, 2, out fScale);
             Texture2D o = QRCodeTool.ScaleTexture2D(source, fScale);
             LuaObject.pushValue(l, o);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int CopyStringToClipBoard_s(IntPtr l)
     {
-        int result;
         try
         {
             string content;
             LuaObject.checkType(l, 1, out content);
             QRCodeTool.CopyStringToClipBoard(content);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -177,7 +160,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int SavePostToAlbum_s(IntPtr l)
     {
-        int result;
         try
         {
             Color32[] color;
@@ -193,14 +175,13 @@ public class Lua_QRCodeTool : LuaObject
             int logoH;
             LuaObject.checkType(l, 6, out logoH);
             QRCodeTool.SavePostToAlbum(color, width, heigth, logoColor, logoW, logoH);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -210,7 +191,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int SavePostToAlbum_v2_s(IntPtr l)
     {
-        int result;
         try
         {
             Color32[] pix;
@@ -220,33 +200,30 @@ public class Lua_QRCodeTool : LuaObject
             string saveFileName;
             LuaObject.checkType(l, 3, out saveFileName);
             QRCodeTool.SavePostToAlbum_v2(pix, logoColor, saveFileName);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int GenQrcode_s(IntPtr l)
     {
-        int result;
         try
         {
             string content;
             LuaObject.checkType(l, 1, out content);
             QRCodeTool.GenQrcode(content);
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -256,7 +233,6 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int GetSavedQrcode_s(IntPtr l)
     {
-        int result;
         try
         {
             Color32[] color32;
@@ -271,14 +247,13 @@ public class Lua_QRCodeTool : LuaObject
             LuaObject.checkType(l, 5, out height);
             Texture2D o = QRCodeTool.GetSavedQrcode(color32, logowidth, logoheight, width, height);
             LuaObject.pushValue(l, o);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     /// <summary>
@@ -287,24 +262,21 @@ public class Lua_QRCodeTool : LuaObject
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int get_qrcodeFloder(IntPtr l)
     {
-        int result;
         try
         {
             LuaObject.pushValue(l, QRCodeTool.qrcodeFloder);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int set_qrcodeFloder(IntPtr l)
     {
-        int result;
         try
         {
             string qrcodeFloder;
@@ -312,122 +284,109 @@ public class Lua_QRCodeTool : LuaObject
             // follow the same layout.
             LuaObject.checkType(l, 2, out qrcodeFloder);
             QRCodeTool.qrcodeFloder = qrcodeFloder;
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int get_qrcodeSavename(IntPtr l)
     {
-        int result;
         try
         {
             LuaObject.pushValue(l, QRCodeTool.qrcodeSavename);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int set_qrcodeSavename(IntPtr l)
     {
-        int result;
         try
         {
             string qrcodeSavename;
             LuaObject.checkType(l, 2, out qrcodeSavename);
             QRCodeTool.qrcodeSavename = qrcodeSavename;
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int get_postSaveName(IntPtr l)
     {
-        int result;
         try
         {
             LuaObject.pushValue(l, QRCodeTool.postSaveName);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int set_postSaveName(IntPtr l)
     {
-        int result;
         try
         {
             string postSaveName;
             LuaObject.checkType(l, 2, out postSaveName);
             QRCodeTool.postSaveName = postSaveName;
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int get_qrcodeSize(IntPtr l)
     {
-        int result;
         try
         {
             LuaObject.pushValue(l, QRCodeTool.qrcodeSize);
-            result = 1;
+            return 1;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static public int set_qrcodeSize(IntPtr l)
     {
-        int result;
         try
         {
             int qrcodeSize;
             LuaObject.checkType(l, 2, out qrcodeSize);
             QRCodeTool.qrcodeSize = qrcodeSize;
-            result = 0;
+            return 0;
         }
         catch (Exception e)
         {
             LuaDLL.luaL_error(l, e.ToString());
-            result = 0;
+            return 0;
         }
-        return result;
     }
 
     static public void reg(IntPtr l)

@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class Lua_SLuaTest : LuaObject
 {
-    public Lua_SLuaTest()
-    {
-    }
-
     /// <summary>
     /// Adds no members of its own. Scripts see only what the MonoBehaviour binding provides.
     /// </summary>

@@ -13,11 +13,6 @@ public class PostPlane : MonoBehaviour {
   static string noticeUrl = null;
   static GameObject planeObj = null;
 
-  public PostPlane() 
-  {
-
-  }
-
   //关闭界面回调
   static void CloseEvent()
   {
