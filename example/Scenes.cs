@@ -82,7 +82,7 @@ public static class Scenes
 		Make("StartUp", null, null).AddComponent<StartUp>();
 	}
 
-	// Jobs 16 and 17: the camera panel with its buttons, and a delayed object.
+	// The camera panel with its buttons, and a delayed object.
 	static void Camera()
 	{
 		Make("UICamera", null, "UICamera").AddComponent<UnityEngine.Camera>();

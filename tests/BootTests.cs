@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using DeviceConfig = tw.melvofen.andgp.ttdbl.GetGameConfig;
 
-// Jobs 1 to 3: the boot config, the server addresses and versions, the language rules.
+// The boot config, the server addresses and versions, the language rules.
 public class BootTests : IDisposable
 {
 	readonly List<string> logs = new List<string>();

@@ -3,7 +3,7 @@ using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 and 17: CameraCtrl and Delay in the start's "Camera" scene, tapped as the start's commands.
+// CameraCtrl and Delay in the start's "Camera" scene, tapped as the start's commands.
 public class CameraTests
 {
 	static CameraCtrl LoadScene(bool webcamGranted, out GameObject delayed)

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 8: Start game on the role screen loads into the game's Lua.
+// Start game on the role screen loads into the game's Lua.
 public class LoadingTests : IDisposable
 {
 	readonly Flow flow = new Flow();

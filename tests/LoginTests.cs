@@ -81,7 +81,7 @@ public class Flow : IDisposable
 	}
 }
 
-// Jobs 3 to 5: language, login screen and server list, notice.
+// Language, login screen and server list, notice.
 public class LoginTests : IDisposable
 {
 	readonly Flow flow = new Flow();

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The Lua host (job 9), the small bindings (job 10) and GlobalMain's text helpers (job 15), each run from
+// The Lua host, the small bindings and GlobalMain's text helpers, each run from
 // Lua that LuaManager loads as the game's scripts.
 public class LuaHostTests : IDisposable
 {

@@ -6,7 +6,7 @@ using Servers;
 using UnityEngine;
 using Xunit;
 
-// Game server requests (job 14): the game's Lua calls GlobalMain.SendNetInfo, NetPacket answers its callbacks.
+// Game server requests: the game's Lua calls GlobalMain.SendNetInfo, NetPacket answers its callbacks.
 public class NetTests : IDisposable
 {
 	readonly string dir = Path.Combine(Path.GetTempPath(), "net-" + Guid.NewGuid().ToString("N"));

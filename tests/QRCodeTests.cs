@@ -5,7 +5,7 @@ using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
-// QR codes and posters (job 12), from the game's Lua; the device gets the saved files' paths.
+// QR codes and posters, from the game's Lua; the device gets the saved files' paths.
 public class QRCodeTests
 {
 	const string Text = "https://example.com/invite?code=7Q 你好";

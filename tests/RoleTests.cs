@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 6 and 7: the role screen after a server is picked (server 2 has roles, server 1 none).
+// The role screen after a server is picked (server 2 has roles, server 1 none).
 public class RoleTests : IDisposable
 {
 	readonly Flow flow = new Flow();

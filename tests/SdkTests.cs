@@ -8,7 +8,7 @@ using Servers;
 using UnityEngine;
 using Xunit;
 
-// The SDK bridge (job 13): the game's Lua calls SdkManager's statics, the device answers the SdkManager object.
+// The SDK bridge: the game's Lua calls SdkManager's statics, the device answers the SdkManager object.
 public class SdkTests : IDisposable
 {
 	readonly string dir = Path.Combine(Path.GetTempPath(), "sdk-" + Guid.NewGuid().ToString("N"));

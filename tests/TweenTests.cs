@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// UI tweens (job 11), started from the game's Lua over stepped frames.
+// UI tweens, started from the game's Lua over stepped frames.
 public class TweenTests
 {
 	// The game's Lua: end functions count their calls in ends[name]; rect(name) makes a UI object.
