@@ -562,8 +562,8 @@ public class FoundPlane : MonoBehaviour
             vecList.Add(vecArr[nextId]);
             RectTransform tra = propertyLineArr[i];
             float distance = Vector3.Distance(vecArr[nextId], vecArr[i]);
-            Vector3 trSpeed = (vecArr[nextId] - vecArr[i]).normalized;
-            tra.right = trSpeed;
+            Vector3 direction = (vecArr[nextId] - vecArr[i]).normalized;
+            tra.right = direction;
             Vector2 vec2 = propertyLineArr[i].sizeDelta;
             // The line is stretched to the distance between vertices, times 100 and the aspect
             // correction fitSize.
